@@ -24,17 +24,7 @@ namespace Example
     {
         public static void Main(string[] args)
         {
-            var container = new Container();
-            container.RegisterInstance<ITextLogger>(new TextLogger());
-            container.RegisterInstance<IServerWriter>(new ServerWriter(Path.Combine(Directory.GetCurrentDirectory(), "storage")));
-            container.RegisterSingleton<Utility>();
-            container.RegisterInstance<Resolver.Storage.Basic.ILocalWriter>(new LocalWriter());
-            container.RegisterInstance<IBrightnessCallback>(new BrightnessCallback());
-            container.RegisterInstance<IConfiguratorManager>(new ConfiguratorManager());
-            container.RegisterInstance<IAccounts>(new Accounts());
-            container.Collection.Register<IDataProfileResolver>(new ProfileResolver(new Profile { ProfileId = new Guid("6f1c2a8e-3b4d-4e5f-9a0b-1c2d3e4f5a6b"), Name = "Default" }));
-            new ChargingPadDataResolverPackage().RegisterServices(container);
-
+            var container = CreateContainer(new TextLogger(), new ServerWriter(Path.Combine(Directory.GetCurrentDirectory(), "storage")), new ProfileResolver(new Profile { ProfileId = new Guid("6f1c2a8e-3b4d-4e5f-9a0b-1c2d3e4f5a6b"), Name = "Default" }));
             var resolver = container.GetAllInstances<IDataFeatureResolver<ChargingPad>>().First(r => r.Id == (int)ModuleIdEnum.ChargingPad);
 
             var pad = new ChargingPad
@@ -67,6 +57,24 @@ namespace Example
             }
 
             Console.WriteLine(string.Format("{0} ActiveDevice: {1}, IsConnected: {2}, Profile: {3} {4}", result, pad.ActiveDevice, pad.IsConnected, pad.Profile.Name, pad.Profile.ProfileId));
+        }
+
+        /// <summary>
+        /// Registers the services that the resolver takes, then the package.
+        /// </summary>
+        public static Container CreateContainer(ITextLogger logger, IServerWriter writer, params IDataProfileResolver[] profiles)
+        {
+            var container = new Container();
+            container.RegisterInstance(logger);
+            container.RegisterInstance(writer);
+            container.RegisterSingleton<Utility>();
+            container.RegisterInstance<Resolver.Storage.Basic.ILocalWriter>(new LocalWriter());
+            container.RegisterInstance<IBrightnessCallback>(new BrightnessCallback());
+            container.RegisterInstance<IConfiguratorManager>(new ConfiguratorManager());
+            container.RegisterInstance<IAccounts>(new Accounts());
+            container.Collection.Register<IDataProfileResolver>(profiles);
+            new ChargingPadDataResolverPackage().RegisterServices(container);
+            return container;
         }
     }
 }

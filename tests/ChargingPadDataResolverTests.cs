@@ -8,7 +8,6 @@ using Common.Storage;
 using Common.Storage.Basic;
 using Contract.ChargingPadLib;
 using Contract.Common;
-using Resolver.Storage.ChargingPadLib;
 using SimpleInjector;
 using Stubs;
 using Xunit;
@@ -176,17 +175,7 @@ namespace Tests
 
         private Container CreateContainer(params IDataProfileResolver[] profiles)
         {
-            var container = new Container();
-            container.RegisterInstance<ITextLogger>(_logger);
-            container.RegisterInstance<IServerWriter>(_writer);
-            container.RegisterSingleton<Utility>();
-            container.RegisterInstance<Resolver.Storage.Basic.ILocalWriter>(new LocalWriter());
-            container.RegisterInstance<Common.DeviceCallbacks.IBrightnessCallback>(new BrightnessCallback());
-            container.RegisterInstance<Common.Configurator.IConfiguratorManager>(new ConfiguratorManager());
-            container.RegisterInstance<Common.IxtelinCentral.Accounts.IAccounts>(new Accounts());
-            container.Collection.Register<IDataProfileResolver>(profiles);
-            new ChargingPadDataResolverPackage().RegisterServices(container);
-            return container;
+            return Example.Program.CreateContainer(_logger, _writer, profiles);
         }
 
         private IDataFeatureResolver<ChargingPad> CreateResolver(params IDataProfileResolver[] profiles)
