@@ -64,22 +64,22 @@ namespace Resolver.Storage.ChargingPadLib
                     {
                         var deviceInfo = item;
 
-                        var item2 = item.Profile;
+                        var item2 = item.Profile ?? (item.Profile = new Profile());
 
                         item.ActiveDevice = deviceInfo.ActiveDevice;
                         item.IsConnected = deviceInfo.IsConnected;
 
                         // A missing or empty profile id is looked up from the active profile
                         // before the path is built, so the write never lands under an empty-guid
-                        // folder.
+                        // folder: when the lookup fails nothing is written.
                         if (item2 == null || item2.ProfileId.Equals(Guid.Empty))
                         {
-                            GetProfileId(ref item2);
+                            if (!GetProfileId(ref item2))
+                                return false;
                         }
 
-                        // The write path uses item2's id, but the cache key below reads
-                        // item.Profile. The two agree only when item.Profile was not null on
-                        // entry.
+                        // item2 is item.Profile, given a new Profile when it was null, so the
+                        // write path and the cache key below use the same id.
                         retVal = _writer.Write(_util.GetFeatureStoragePath(item, item2.ProfileId.ToString()), item.Feature.Id.ToString(), item);
 
                         if (retVal)
@@ -224,10 +224,10 @@ namespace Resolver.Storage.ChargingPadLib
 
                                     if (retVal)
                                     {
-                                        // retVal reports the delete. If it fails the data still
-                                        // sits in both places, yet it is cached and the method
-                                        // returns false.
-                                        retVal = _writer.Delete(_util.GetFeatureStoragePathForMigration(profile.Device, profile.ProfileId.ToString()), item.Feature.Id.ToString());
+                                        // retVal reports the rewrite. If the delete fails the
+                                        // data still sits in both places, and it is cached and
+                                        // returned all the same.
+                                        _writer.Delete(_util.GetFeatureStoragePathForMigration(profile.Device, profile.ProfileId.ToString()), item.Feature.Id.ToString());
 
                                         base.Add(profile.ProfileId, item);
                                     }
