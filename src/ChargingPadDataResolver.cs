@@ -72,7 +72,7 @@ namespace Resolver.Storage.ChargingPadLib
                         // A missing or empty profile id is looked up from the active profile
                         // before the path is built, so the write never lands under an empty-guid
                         // folder: when the lookup fails nothing is written.
-                        if (item2 == null || item2.ProfileId.Equals(Guid.Empty))
+                        if (item2.ProfileId.Equals(Guid.Empty))
                         {
                             if (!GetProfileId(ref item2))
                                 return false;
