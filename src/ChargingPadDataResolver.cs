@@ -64,7 +64,7 @@ namespace Resolver.Storage.ChargingPadLib
                     {
                         var deviceInfo = item;
 
-                        var item2 = item.Profile ?? (item.Profile = new Profile());
+                        var profile = item.Profile ?? (item.Profile = new Profile());
 
                         item.ActiveDevice = deviceInfo.ActiveDevice;
                         item.IsConnected = deviceInfo.IsConnected;
@@ -72,15 +72,15 @@ namespace Resolver.Storage.ChargingPadLib
                         // A missing or empty profile id is looked up from the active profile
                         // before the path is built, so the write never lands under an empty-guid
                         // folder: when the lookup fails nothing is written.
-                        if (item2.ProfileId.Equals(Guid.Empty))
+                        if (profile.ProfileId.Equals(Guid.Empty))
                         {
-                            if (!GetProfileId(ref item2))
+                            if (!GetProfileId(ref profile))
                                 return false;
                         }
 
-                        // item2 is item.Profile, given a new Profile when it was null, so the
+                        // This profile is item.Profile, given a new Profile when it was null, so the
                         // write path and the cache key below use the same id.
-                        retVal = _writer.Write(_util.GetFeatureStoragePath(item, item2.ProfileId.ToString()), item.Feature.Id.ToString(), item);
+                        retVal = _writer.Write(_util.GetFeatureStoragePath(item, profile.ProfileId.ToString()), item.Feature.Id.ToString(), item);
 
                         if (retVal)
                         {
