@@ -62,12 +62,7 @@ namespace Resolver.Storage.ChargingPadLib
                 {
                     if (!string.IsNullOrEmpty(item.Device.Product_ID.ToString()))
                     {
-                        var deviceInfo = item;
-
                         var profile = item.Profile ?? (item.Profile = new Profile());
-
-                        item.ActiveDevice = deviceInfo.ActiveDevice;
-                        item.IsConnected = deviceInfo.IsConnected;
 
                         // A missing or empty profile id is looked up from the active profile
                         // before the path is built, so the write never lands under an empty-guid
