@@ -148,9 +148,7 @@ namespace Resolver.Storage.ChargingPadLib
             {
                 if (null != item && null != item.Device)
                 {
-                    var productId = item.Device.Product_ID;
-
-                    if (!string.IsNullOrEmpty(productId.ToString()) && null != _writer)
+                    if (!string.IsNullOrEmpty(item.Device.Product_ID.ToString()) && null != _writer)
                     {
                         var profile = item.Profile;
                         // The resolved device is kept on the profile so it can be put back after a
