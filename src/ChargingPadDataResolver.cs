@@ -291,12 +291,9 @@ namespace Resolver.Storage.ChargingPadLib
                         {
                             GetProfileId(ref profile);
                         }
-                        // The same path is built twice, once to log it and once to write. Both
-                        // must stay identical or the log will show a different path from the one
-                        // written.
                         string storagePath = _util.GetFeatureStoragePath(item, profile.ProfileId.ToString());
                         _logger.Info(string.Format("{0}: Storage Path: {1}", MethodBase.GetCurrentMethod().Name, storagePath));
-                        retVal = _writer.Write(_util.GetFeatureStoragePath(item, profile.ProfileId.ToString()), item.Feature.Id.ToString(), item);
+                        retVal = _writer.Write(storagePath, item.Feature.Id.ToString(), item);
 
                         if (retVal)
                         {
